@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GallerySlot : MonoBehaviour {
+
+    public Item item;
+
+}
