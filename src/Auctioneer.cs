@@ -611,7 +611,7 @@ public class Auctioneer : MonoBehaviour
 
                 buyers.Add(buyer);
 
-                publicIndex = publicIndex.Increment(publicDictionary.Count / 2);
+                publicIndex = publicIndex.Increment(publicDictionary.Count / 2, 1);
             }
         }
     }

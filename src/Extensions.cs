@@ -550,7 +550,7 @@ public static class Extensions
         }
     }
 
-    public static void DistributeGrid(BoxCollider2D coll, List<GameObject> objects, int X, int Y, float variance)
+    public static void DistributeGrid(this BoxCollider2D coll, List<GameObject> objects, int X, int Y, float variance)
     {
         // Builds the rect in the collider's local units from its size and offset. Scale is not
         // applied.
@@ -607,7 +607,7 @@ public static class Extensions
     /// <summary>
     /// The key must be hashed the same way as in LoadDir.
     /// </summary>
-    public static UnityEngine.Object GetByKey(Dictionary<int, UnityEngine.Object> objectList, String objName)
+    public static UnityEngine.Object GetByKey(this Dictionary<int, UnityEngine.Object> objectList, String objName)
     {
         UnityEngine.Object hUnityObject;
         if (objectList.TryGetValue(objName.GetHashCode(), out hUnityObject))
@@ -621,7 +621,7 @@ public static class Extensions
     /// <summary>
     /// max is inclusive: with max 3, 3 wraps to min. Values below min are only incremented.
     /// </summary>
-    public static int Increment(int val, int max, int min = 0)
+    public static int Increment(this int val, int max, int min = 0)
     {
         val++;
         if (val > max)

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the start as a person would: a fresh data folder, the scene, typed commands, and what
+/// they print.
+/// </summary>
+public static class Harness
+{
+	public static string DataHome;
+
+	public static void Boot(string example = null, bool freshData = true)
+	{
+		if (freshData || DataHome == null)
+		{
+			DataHome = Path.Combine(Path.GetTempPath(), "auctioneer-tests-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataHome);
+		}
+		Program.Start(example);
+	}
+
+	public static string Run(params string[] commands)
+	{
+		TextWriter console = Console.Out;
+		var output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			foreach (string command in commands)
+			{
+				Program.Command(command);
+			}
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
+	public static T Find<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	public static bool Active(string panel)
+	{
+		return GUIs.instance.Get(panel).activeInHierarchy;
+	}
+
+	// Waits for the bids of the round to show, then taps the highest.
+	public static string TapHighestBid()
+	{
+		Run("wait 2");
+		int best = Auctioneer.instance.bids.Select(b => b.GetComponent<BidButton>().val).Max();
+		return Run("tap " + best);
+	}
+}
