@@ -15,14 +15,32 @@ public static class Harness
 {
 	public static string DataHome;
 
-	public static void Boot(string example = null, bool freshData = true)
+	// A new, empty data folder for the next boot.
+	public static void Fresh()
 	{
-		if (freshData || DataHome == null)
+		DataHome = Path.Combine(Path.GetTempPath(), "auctioneer-tests-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataHome);
+	}
+
+	// Starts the game (or an example) on the current data folder, as `dotnet run` does.
+	public static string Boot(string example = null)
+	{
+		if (DataHome == null)
 		{
-			DataHome = Path.Combine(Path.GetTempPath(), "auctioneer-tests-" + Guid.NewGuid().ToString("N"));
-			Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataHome);
+			Fresh();
 		}
-		Program.Start(example);
+		TextWriter console = Console.Out;
+		var output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			Program.Start(example);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
 	}
 
 	public static string Run(params string[] commands)
@@ -57,7 +75,7 @@ public static class Harness
 	// Waits for the bids of the round to show, then taps the highest.
 	public static string TapHighestBid()
 	{
-		Run("wait 2");
+		Run("wait 1.5");
 		int best = Auctioneer.instance.bids.Select(b => b.GetComponent<BidButton>().val).Max();
 		return Run("tap " + best);
 	}

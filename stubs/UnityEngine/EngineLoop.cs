@@ -124,7 +124,11 @@ namespace UnityEngine
         // A fresh, empty scene at time zero, for a new run of the game in the same process.
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray()) go.destroyed = true;
+            foreach (GameObject go in objects.ToArray())
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             destroyQueue.Clear();
             coroutines.Clear();

@@ -89,6 +89,7 @@ namespace UnityEngine
 
         public void Play()
         {
+            if (!mute && clip != null) Console.WriteLine("[sound] " + clip.name);
             playing = true;
             startTime = Time.time;
         }
