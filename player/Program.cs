@@ -133,7 +133,10 @@ public static class Program
 		if (button != null)
 		{
 			string caption = string.Join(" ", button.GetComponentsInChildren<Text>().Select(x => x.text.Replace("\n", " ")));
-			Console.WriteLine(new string(' ', depth * 2) + "[" + t.name + "] " + caption + (button.interactable ? "" : " (locked)"));
+			Sprite sprite = t.GetComponent<Image>()?.sprite;
+			bool framed = t.Cast<Transform>().Any(c => c.name == "Frame" && c.gameObject.activeSelf);
+			Console.WriteLine(new string(' ', depth * 2) + "[" + t.name + "] " + caption + (sprite == null ? "" : " <" + sprite.name + ">")
+				+ (button.interactable ? "" : " (disabled)") + (framed ? " (framed)" : ""));
 			depth++;
 		}
 		else if (text != null && !insideButton)
