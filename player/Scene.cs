@@ -292,7 +292,8 @@ public static class Scene
 		settings.buttonPlusCoins = Btn(t, "Plus Coins", null, "");
 		settings.buttonPlusCoinsText = settings.buttonPlusCoins.GetComponentsInChildren<Text>(true)[0];
 		settings.unlockAll = Btn(t, "Unlock All", settings.ButtonUnlockAll).gameObject;
-		settings.icloud = Btn(t, "iCloud", settings.CloudLoad, "LOAD FROM ICLOUD").gameObject;
+		settings.icloud = Label(t, "iCloud", "ICLOUD").gameObject;
+		Btn(t, "Cloud Load", settings.CloudLoad, "LOAD FROM CLOUD");
 		settings.privacy = Btn(t, "Privacy", settings.ButtonPrivacy).gameObject;
 		Button leaderboards = Btn(t, "Leaderboards", settings.Leaderboards, "");
 		SocialButtonPlatform platform = leaderboards.gameObject.AddComponent<SocialButtonPlatform>();

@@ -16,7 +16,8 @@ namespace GooglePlayGames
 
         public static PlayGamesPlatform Instance { get { return instance ?? (instance = new PlayGamesPlatform()); } }
 
-        public static void Activate() { Social.Active = Instance; }
+        // A new session of the service, signed out, as at the app's start.
+        public static void Activate() { Social.Active = instance = new PlayGamesPlatform(); }
 
         public ILocalUser localUser { get { return this; } }
 

@@ -30,16 +30,17 @@ namespace Unibill
         public string Reason { get; set; }
     }
 
-    // The payment side of the store. This one answers unpaid.
+    // The payment side of the store, with what it has sold. This one answers unpaid.
     public class Store
     {
+        internal readonly Dictionary<string, int> purchases = new Dictionary<string, int>();
+
         public virtual bool Pay(PurchasableItem item) { return false; }
     }
 
     public static class Unibiller
     {
         public static Store store = new Store();
-        static readonly Dictionary<string, int> purchases = new Dictionary<string, int>();
 
         public static event Action<UnibillState> onBillerReady;
         public static event Action<bool> onTransactionsRestored;
@@ -54,8 +55,12 @@ namespace Unibill
         {
             var inventory = (TextAsset)Resources.Load("unibillInventory.json");
             AllPurchasableItems = JsonSerializer.Deserialize<PurchasableItem[]>(inventory.text);
-            Initialised = true;
-            onBillerReady?.Invoke(UnibillState.SUCCESS);
+            Initialised = false;
+            EngineLoop.Later(1f, () =>
+            {
+                Initialised = true;
+                onBillerReady?.Invoke(UnibillState.SUCCESS);
+            });
         }
 
         public static void initiatePurchase(string id, string developerPayload)
@@ -66,7 +71,7 @@ namespace Unibill
             {
                 if (store.Pay(item))
                 {
-                    purchases[id] = GetPurchaseCount(id) + 1;
+                    store.purchases[id] = GetPurchaseCount(id) + 1;
                     Console.WriteLine("[store] " + item.name + " paid");
                     onPurchaseCompleteEvent?.Invoke(new PurchaseEvent { PurchasedItem = item, Receipt = "receipt-" + id });
                 }
@@ -83,12 +88,12 @@ namespace Unibill
             Console.WriteLine("[store] restoring purchases");
             EngineLoop.Later(1f, () =>
             {
-                Console.WriteLine("[store] " + purchases.Count + " purchases restored");
+                Console.WriteLine("[store] " + store.purchases.Count + " purchases restored");
                 onTransactionsRestored?.Invoke(true);
             });
         }
 
-        public static int GetPurchaseCount(string id) { return purchases.TryGetValue(id, out int n) ? n : 0; }
+        public static int GetPurchaseCount(string id) { return store.purchases.TryGetValue(id, out int n) ? n : 0; }
 
         public static int GetPurchaseCount(PurchasableItem item) { return GetPurchaseCount(item.Id); }
     }
