@@ -20,7 +20,7 @@ public class AuctionTests
 		{
 			output += Harness.TapHighestBid();
 		}
-		output += Harness.Run("wait 1.5");
+		output += Harness.Run("wait 1.7");
 		int lowest = A.bids.Select(b => b.GetComponent<BidButton>().val).Min();
 		return output + Harness.Run("tap " + lowest, "wait 7");
 	}

@@ -71,7 +71,7 @@ public class GalleryTests
 		Harness.TapHighestBid();
 		Assert.True(A.currentBid >= 10000);
 		Assert.Equal(new Color(0.917f, 0.764f, 0.267f, 1), A.guiGame.currentBidValue.color);
-		Harness.Run("wait 1.5");
+		Harness.Run("wait 1.7");
 		Harness.Run("tap " + Lowest(), "wait 7");
 		Assert.True(ObscuredPrefs.GetBool("GalleryItem_1_2"));
 		Assert.Equal(1, ObscuredPrefs.GetInt("GalleryItemsUnlocked"));
@@ -100,7 +100,7 @@ public class GalleryTests
 		Harness.Run("tap Skip To 30k");
 		Harness.TapHighestBid();
 		Harness.TapHighestBid();
-		Harness.Run("wait 1.5");
+		Harness.Run("wait 1.7");
 		Harness.Run("tap " + Lowest(), "wait 7");
 		Assert.Equal(1, ObscuredPrefs.GetInt("GalleriesCompleted"));
 

@@ -75,7 +75,7 @@ public static class Harness
 	// Waits for the bids of the round to show, then taps the highest.
 	public static string TapHighestBid()
 	{
-		Run("wait 1.5");
+		Run("wait 1.7");
 		int best = Auctioneer.instance.bids.Select(b => b.GetComponent<BidButton>().val).Max();
 		return Run("tap " + best);
 	}

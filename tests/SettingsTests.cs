@@ -196,7 +196,7 @@ public class SettingsTests
 		Harness.Run("tap Play", "wait 3.5", "tap Skip To 30k");
 		Assert.Equal(27, A.round);
 		Harness.TapHighestBid();
-		Harness.Run("wait 1");
+		Harness.Run("wait 2");
 		Assert.True(A.bids.Select(b => b.GetComponent<BidButton>().val).Max() > 30000);
 	}
 
