@@ -38,6 +38,16 @@ public class NotificationsController : MonoBehaviour {
 
 	public void RemoveAndSend () {
 		if (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("NotificationsDisabled") == false) {
+			RemoveNotifications ();
+			SendAllNotifications ();
+		}
+	}
+
+	void OnApplicationPause (bool paused) {
+		if (paused) {
+			RemoveAndSend ();
+		} else {
+			RemoveNotifications ();
 		}
 	}
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -29,6 +30,7 @@ public static class Harness
 		{
 			Fresh();
 		}
+		NewProcess();
 		TextWriter console = Console.Out;
 		var output = new StringWriter();
 		Console.SetOut(output);
@@ -41,6 +43,21 @@ public static class Harness
 			Console.SetOut(console);
 		}
 		return output.ToString();
+	}
+
+	// Each run of the player is a new process: the game's and the ad services' static state
+	// starts empty again.
+	static void NewProcess()
+	{
+		var types = typeof(Auctioneer).Assembly.GetTypes().Concat(typeof(Heyzap.HeyzapAds).Assembly.GetTypes()
+			.Where(t => t.Namespace == "Heyzap" || t == typeof(Tapdaq)));
+		foreach (FieldInfo f in types.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+		{
+			if (!f.IsInitOnly && !f.IsLiteral)
+			{
+				f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			}
+		}
 	}
 
 	public static string Run(params string[] commands)

@@ -69,7 +69,8 @@ namespace UnityEngine
 
         public T GetStatic<T>(string fieldName)
         {
-            if (typeof(T) == typeof(string)) return (T)(object)("android.intent." + fieldName.ToLowerInvariant().Replace('_', '.'));
+            int split = fieldName.IndexOf('_');
+            if (typeof(T) == typeof(string)) return (T)(object)("android.intent." + fieldName.Substring(0, split).ToLowerInvariant() + "." + fieldName.Substring(split + 1));
             return (T)(object)new AndroidJavaObject(className + "." + fieldName);
         }
 
