@@ -13,9 +13,8 @@ public static class Examples
 		camera.transform.position = new Vector3(0f, 0f, -10f);
 		camera.AddComponent<Camera>();
 
-		GameObject mover = Receiver("Mover", new Vector3(0f, 2f, 0f));
-		mover.AddComponent<TouchMover>();
-		GameObject pad = Receiver("Pad", new Vector3(0f, -2f, 0f));
+		GameObject mover = Receiver("Mover", new Vector3(0f, 2f, 0f), true);
+		GameObject pad = Receiver("Pad", new Vector3(0f, -2f, 0f), false);
 
 		GameObject router = new GameObject("ACHmultiTouch");
 		router.SetActive(false);
@@ -31,11 +30,15 @@ public static class Examples
 		new GameObject("TestScript").AddComponent<TestScript>();
 	}
 
-	static GameObject Receiver(string name, Vector3 position)
+	static GameObject Receiver(string name, Vector3 position, bool moves)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.position = position;
 		go.AddComponent<BoxCollider2D>();
+		if (moves)
+		{
+			go.AddComponent<TouchMover>();
+		}
 		go.AddComponent<TouchLog>();
 		return go;
 	}
