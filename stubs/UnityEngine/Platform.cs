@@ -48,7 +48,7 @@ namespace UnityEngine
         internal static void RaiseQuitting() { quitting?.Invoke(); }
     }
 
-    public enum KeyCode { None, Escape }
+    public enum KeyCode { Escape }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
