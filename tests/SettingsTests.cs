@@ -44,7 +44,7 @@ public class SettingsTests
 
 		Harness.Run("tap Sound", "wait 1");
 		Assert.Equal("audio on", Settings.audioImage.sprite.name);
-		Assert.False(AudioManager.instance.audioSources.Any(s => s.audioSource.mute));
+		Assert.DoesNotContain(AudioManager.instance.audioSources, s => s.audioSource.mute);
 		Assert.Contains("[phone] opens http://www.studio.example/privacypolicy", Harness.Run("tap Privacy", "tap More Games"));
 		Harness.Run("tap Leaderboards");
 		Assert.True(Harness.Active("SocialGPG"));
