@@ -108,7 +108,7 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        public string playing;
+        string playing;
         public void Play() { playing = "default"; }
         public void Play(string clipName) { playing = clipName; }
         public void Stop() { playing = null; }
@@ -153,7 +153,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Component
     {
-        public Sprite sprite;
         public Bounds bounds { get { return new Bounds(transform.position, transform.localScale); } }
     }
 
