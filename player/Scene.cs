@@ -110,7 +110,7 @@ public static class Scene
 
 		// Game
 		Transform t = game.transform;
-		guiGame.currentBidValue = Label(t, "Current Bid");
+		guiGame.currentBidValue = Label(auctioneer.priceArea.transform, "Current Bid");
 		guiGame.currentBidValue.gameObject.AddComponent<Animator>();
 		guiGame.currentBidValue.gameObject.AddComponent<CurrentBidResize>();
 		guiGame.timeBar = Node(t, "Time Bar");

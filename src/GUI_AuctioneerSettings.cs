@@ -97,6 +97,7 @@ public class GUI_AuctioneerSettings : GUIplansza {
 	}
 
 	public void LikeForCoinsPost () {
+		buttonLikeForCoins.gameObject.SetActive(false);
 		buttonPlusCoins.gameObject.SetActive(true);
 		buttonPlusCoinsText.text = "+" + 10;
 		Auctioneer.instance.coins += 10;

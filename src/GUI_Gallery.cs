@@ -60,7 +60,7 @@ public class GUI_Gallery : GUIplansza {
 	}
 
 	void CheckLastSelection () {
-		if ( selectedItem != null && !IsItemUnlocked(selectedItem.levelNr, selectedItem.id) ) {
+		if ( selectedItem != null && !IsItemUnlocked(Auctioneer.instance.guiShop.selectedLevel.nr, selectedItem.id) ) {
 			canPlaySelectSound = false;
 			SelectItem(selectedItem.id);
 			canPlaySelectSound = true;

@@ -397,6 +397,7 @@ public class GUI_GameOver : MonoBehaviour
 		ObscuredPrefs.SetBool ("likeForCoinsUsed", true);
 		ObscuredPrefs.Save ();
 		AddCoins (10);
+		buttonLikeForCoins.gameObject.SetActive (false);
 		buttonPlusCoins.gameObject.SetActive (true);
 		buttonPlusCoinsText.text = "+" + 10;
 	}

@@ -69,6 +69,7 @@ public class AuctionTests
 		Harness.Run("tap " + highest, "wait 2");
 		Assert.Equal(highest, A.currentBid);
 		Assert.Equal(highest.ToString(), A.guiGame.currentBidValue.text);
+		Assert.True(A.guiGame.currentBidValue.gameObject.activeInHierarchy);
 		Assert.Equal(3, A.bids.Count);
 
 		int lowest = A.bids.Select(b => b.GetComponent<BidButton>().val).Min();
@@ -78,6 +79,7 @@ public class AuctionTests
 		Assert.Contains("[sound] hammer_hit", output);
 		Assert.Equal("SOLD!", A.guiGame.currentBidValue.text);
 		Assert.True(Harness.Active("Game Over"));
+		Assert.DoesNotContain("SOLD!", Harness.Run("tap Menu", "wait 2", "look"));
 	}
 
 	[Fact]

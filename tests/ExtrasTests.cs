@@ -67,6 +67,7 @@ public class ExtrasTests
 		Assert.Contains("[phone] opens https://m.facebook.com/ixbedor", Harness.Run("tap Like For Coins", "wait 2.5"));
 		Assert.Equal("+10", GameOver.buttonPlusCoinsText.text);
 		Assert.Equal(5, (int)A.coins);
+		Assert.Contains("> no button Like For Coins", Harness.Run("tap Like For Coins"));
 		Assert.True(ObscuredPrefs.GetBool("likeForCoinsUsed"));
 
 		ObscuredPrefs.SetInt("GamesSinceRewardedVideo", 10);

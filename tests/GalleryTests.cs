@@ -34,6 +34,7 @@ public class GalleryTests
 		Harness.Fresh();
 		ObscuredPrefs.SetInt("coins", 7);
 		ObscuredPrefs.SetString("levels", "OOXX");
+		UnlockItems(2, 1);
 		Harness.Boot();
 		Harness.Run("wait 3", "tap Shop");
 		GUI_Shop shop = GUI_Shop.instance;
@@ -42,7 +43,9 @@ public class GalleryTests
 		Assert.False(shop.levelButtons[2].GetComponent<Button>().interactable);
 		Assert.Contains("> no button Level 3", Harness.Run("tap Level 3"));
 
-		Harness.Run("tap Level 2");
+		Harness.Run("tap Gallery", "tap OK", "tap Close", "tap Level 2", "tap Gallery");
+		Assert.Same(GUI_Gallery.instance.slots[1].transform, GUI_Gallery.instance.frame.parent);
+		Harness.Run("tap Close");
 		Assert.Same(shop.levelButtons[1].transform, shop.frame.transform.parent);
 		Harness.Run("tap Go", "wait 1");
 		Assert.True(Harness.Active("Main"));

@@ -33,6 +33,7 @@ public class SettingsTests
 		string output = Harness.Run("tap Like For Coins", "wait 2");
 		Assert.Contains("[phone] opens https://social.studio.example/page", output);
 		Assert.Equal(10, (int)A.coins);
+		Assert.Contains("> no button Like For Coins", Harness.Run("tap Like For Coins"));
 		Harness.Run("tap Close", "quit");
 
 		Harness.Boot();
