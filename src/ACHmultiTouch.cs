@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Routes touches to scene objects. Each physics step it raycasts new touches against the
+/// Routes touches to scene objects. Each frame it raycasts new touches against the
 /// registered receivers and forwards down, drag, tap and up events through SendMessage.
 /// </summary>
 public class ACHmultiTouch : MonoBehaviour {
@@ -171,7 +171,7 @@ public class ACHmultiTouch : MonoBehaviour {
 	}
 
 
-	void FixedUpdate () 
+	void Update () 
 	{
 
 		// Touches are not tracked at all while there are no receivers or no main camera.
@@ -201,6 +201,7 @@ public class ACHmultiTouch : MonoBehaviour {
 								// Every receiver gets the down event without a raycast. Each call
 								// overwrites the same slot, so the last receiver in the list owns
 								// this finger's drag and up events.
+								receivers.RemoveAll(o => o==null);
 								foreach (GameObject o in receivers) 
 								{
 									OnTouchDown(o,i);
@@ -262,8 +263,7 @@ public class ACHmultiTouch : MonoBehaviour {
 												if(o.activeInHierarchy==true)
 												if(hit.transform.gameObject==o)
 												{
-													touches[i].Modify(o,Input.touches[i]);
-													Send(o,"OnTouchDown",touches[i]);
+													OnTouchDown(o,i);
 												}
 											}
 										}
@@ -272,12 +272,11 @@ public class ACHmultiTouch : MonoBehaviour {
 							}
 						}
 						
-						// Slots are addressed by fingerId here, so fingerId must stay below
-						// maxTouches.
+						// A finger keeps the slot it was given on its down event.
 						if(t.phase==TouchPhase.Moved || t.phase==TouchPhase.Stationary)
 						{
-							int idf=t.fingerId;
-							if(touches[idf].gameObject!=null)
+							int idf=Slot(t.fingerId);
+							if(idf>=0 && touches[idf].gameObject!=null)
 							{
 								touches[idf].Modify(Input.touches[i]);
 								Send(touches[idf].gameObject,"OnTouchDrag",touches[idf]);
@@ -286,8 +285,8 @@ public class ACHmultiTouch : MonoBehaviour {
 
 						if(t.phase==TouchPhase.Ended || t.phase==TouchPhase.Canceled)
 						{
-							int idf=t.fingerId;
-							if(touches[idf].gameObject!=null)
+							int idf=Slot(t.fingerId);
+							if(idf>=0 && touches[idf].gameObject!=null)
 							{
 								touches[idf].Modify(Input.touches[i]);
 								// A tap is a release less than 0.3 screen pixels from the start
@@ -311,10 +310,28 @@ public class ACHmultiTouch : MonoBehaviour {
 
 	}
 
-	void OnTouchDown(GameObject receiver, int j)
+	void OnTouchDown(GameObject receiver, int i)
 	{
-		touches[j].Modify(receiver,Input.touches[j]);
+		int j=Slot(Input.touches[i].fingerId);
+		if(j<0) return;
+		touches[j].Modify(receiver,Input.touches[i]);
 		Send(receiver,"OnTouchDown",touches[j]);
+	}
+
+	/// <summary>
+	/// The slot that holds this finger, else a free one, else -1.
+	/// </summary>
+	int Slot(int fingerId)
+	{
+		for (int j = 0; j < maxTouches; j++) 
+		{
+			if(touches[j].gameObject!=null && touches[j].fingerId==fingerId) return j;
+		}
+		for (int j = 0; j < maxTouches; j++) 
+		{
+			if(touches[j].gameObject==null) return j;
+		}
+		return -1;
 	}
 
 	/// <summary>

@@ -141,6 +141,7 @@ public class AudioManager : MonoBehaviour
             if (!source.wolne)
             {
                 source.audioSource.Stop();
+                StopTask(source);
             }
 
             // Every slot ends with wolne set, but only taken ones are stopped and their clips are
@@ -232,6 +233,7 @@ public class AudioManager : MonoBehaviour
         if (a != null)
         {
             a.audioSource.Stop();
+            StopTask(a);
             a.wolne = true;
             a.audioSource.clip = null;
         }
@@ -244,6 +246,7 @@ public class AudioManager : MonoBehaviour
         if(a != null)
         {
             a.audioSource.Stop();
+            StopTask(a);
             a.wolne = true;
             a.audioSource.clip = null;
         }
@@ -308,8 +311,7 @@ public class AudioManager : MonoBehaviour
             }
 
             // This replaces the PlayCor task that Play just started, so FadeInCor does the delayed
-            // start. Nothing in it sets wolne back, so the slot stays taken until Stop, StopAll or
-            // FadeOut.
+            // start. A looping clip keeps the slot until Stop, StopAll or FadeOut.
             a.task = new Task(FadeInCor(a), true);           
         }
     }
@@ -331,7 +333,23 @@ public class AudioManager : MonoBehaviour
         }
 
         a.audioSource.volume = endVolume;
+
+        if (!a.audioSource.loop)
+        {
+            yield return new WaitForSeconds(a.audioSource.clip.length - a.fadeDuration + 1);
+            a.wolne = true;
+        }
         a.task = null;
+    }
+
+    // Keeps a stopped slot's task from playing or freeing it later, when it may hold another clip.
+    private void StopTask(AudioSourceACH a)
+    {
+        if (a.task != null)
+        {
+            a.task.Stop();
+            a.task = null;
+        }
     }
 
     /// <summary>

@@ -170,6 +170,8 @@ public static class Extensions
         if (b1.extents == Vector3.zero || b2.extents == Vector3.zero)
         {
             Debug.LogError("Bounds " + go.name + " lub " + fit.name + " wynosi zero", go);
+            go.transform.localScale = goSize;
+            fit.transform.localScale = size;
             return;
         }
         float Xratio = b2.extents.x / b1.extents.x;
@@ -186,10 +188,11 @@ public static class Extensions
         if (transformRef == null)
         {
             // Without transformRef, go keeps the new scale and is moved so its bounds centre sits
-            // on fit's centre.
+            // on fit's centre. fit's scale is put back.
             go.transform.localScale = new Vector3(ratio, ratio, ratio);
             b1 = CalculateBounds(go);
             go.transform.position = b2.center + go.transform.position - b1.center;
+            fit.transform.localScale = size;
         }
         else
         {
@@ -216,11 +219,13 @@ public static class Extensions
         if (b1.extents == Vector3.zero )
         {
             Debug.LogError("Bounds " + go.name + " wynosi zero", go);
+            go.transform.localScale = goSize;
             return;
         }
         if (b2.extents == Vector3.zero)
         {
             Debug.LogError("Zadany Bounds wynosi zero", go);
+            go.transform.localScale = goSize;
             return;
         }
         float Xratio = b2.extents.x / b1.extents.x;
@@ -263,11 +268,13 @@ public static class Extensions
         if (b1.extents == Vector3.zero)
         {
             Debug.LogError("Bounds " + go.name + " wynosi zero", go);
+            go.transform.localScale = goSize;
             return Vector3.zero;
         }
         if (b2.extents == Vector3.zero)
         {
             Debug.LogError("Zadany Bounds wynosi zero", go);
+            go.transform.localScale = goSize;
             return Vector3.zero;
         }
         float Xratio = b2.extents.x / b1.extents.x;
@@ -403,10 +410,10 @@ public static class Extensions
         }
         else
         {
-            frustumHeight = Mathf.Tan(Camera.main.fieldOfView * 0.5f) * distance;
+            frustumHeight = Mathf.Tan(Camera.main.fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
         }
         float frustumWidth = frustumHeight * Camera.main.aspect;
-        return new Vector3(frustumWidth * (v.x / Screen.width - 0.5f), frustumHeight * (v.y / Screen.width - 0.5f), 0);
+        return new Vector3(frustumWidth * (v.x / Screen.width - 0.5f), frustumHeight * (v.y / Screen.height - 0.5f), 0);
     }
 
     /// <summary>

@@ -59,5 +59,6 @@ public class GUIplansza : MonoBehaviour
 	public void StopAllFades ()
 	{
 		LeanTween.cancel (gameObject);
+		CancelInvoke ("Disable");
 	}
 }

@@ -50,6 +50,38 @@ public class AuctionTests
 		Assert.Equal(40, A.buyers.Distinct().Count(b => b.gameObject.activeInHierarchy));
 		Assert.Contains("Go to main menu", output);
 		Assert.Contains("[sound] menu music", output);
+
+		// A panel shown again while it fades out stays shown.
+		GUIs.instance.SetActiveGUI("Black", true, GUIs.Transition.Cut, 0);
+		GUIs.instance.SetActiveGUI("Black", false, GUIs.Transition.Fade, 0.5f);
+		GUIs.instance.SetActiveGUI("Black", true, GUIs.Transition.Fade, 0.5f);
+		Harness.Run("wait 1");
+		Assert.True(Harness.Active("Black"));
+	}
+
+	[Fact]
+	public void AStoppedClipsTaskLeavesItsSlotAloneAndAFadedInClipFreesItsSlot()
+	{
+		Harness.Fresh();
+		Harness.Boot();
+		AudioManager audio = AudioManager.instance;
+		audio.Play("hammer_hit");
+		Harness.Run("wait 0.1");
+		audio.Stop("hammer_hit");
+		audio.Play("crowd ambient", 0, true);
+		Harness.Run("wait 2");
+		audio.Stop("crowd ambient");
+		Assert.DoesNotContain(audio.audioSources, a => a.audioSource.isPlaying && a.clipName == "crowd ambient");
+
+		audio.Stop(audio.Play("wrong_answer", 0.5f).audioSource);
+		Assert.DoesNotContain("NullReferenceException", Harness.Run("wait 1"));
+		audio.Play("good_answer", 0.5f);
+		audio.StopAll();
+		Assert.DoesNotContain("[sound] good_answer", Harness.Run("wait 1"));
+
+		audio.FadeIn("hammer_hit", 0.1f);
+		Harness.Run("wait 2");
+		Assert.DoesNotContain(audio.audioSources, a => !a.wolne && a.clipName == "hammer_hit");
 	}
 
 	[Fact]

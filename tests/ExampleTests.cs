@@ -50,6 +50,35 @@ public class ExampleTests
 		Assert.Equal(new Vector3(0f, 2f, 0f), Mover.transform.position);
 	}
 
+	// One frame with these fingers down.
+	static string Fingers(params Touch[] touches)
+	{
+		Input.touches = touches;
+		return Harness.Run("wait 0.02");
+	}
+
+	static Touch Finger(int id, TouchPhase phase, float x, float y)
+	{
+		return new Touch { fingerId = id, phase = phase, position = new Vector2(x, y) };
+	}
+
+	[Fact]
+	public void EachFingerKeepsItsReceiverWhateverItsIndexOrId()
+	{
+		Harness.Boot("touch");
+		Fingers(Finger(0, TouchPhase.Began, 360, 896), Finger(1, TouchPhase.Began, 360, 384));
+		Fingers(Finger(0, TouchPhase.Ended, 360, 896), Finger(1, TouchPhase.Stationary, 360, 384));
+		Fingers(Finger(1, TouchPhase.Stationary, 360, 384), Finger(0, TouchPhase.Began, 360, 896));
+		string output = Fingers(Finger(1, TouchPhase.Ended, 360, 384), Finger(0, TouchPhase.Moved, 200, 900));
+		Assert.Contains("Pad got OnTouchUp", output);
+		Assert.Contains("Mover got OnTouchDrag at (200.00, 900.00)", output);
+
+		Fingers(Finger(0, TouchPhase.Ended, 200, 900), Finger(7, TouchPhase.Began, 360, 384));
+		output = Fingers(Finger(7, TouchPhase.Moved, 370, 384));
+		Assert.Contains("Pad got OnTouchDrag at (370.00, 384.00)", output);
+		Assert.DoesNotContain("Exception", output);
+	}
+
 	[Fact]
 	public void TheAlertReportsItsTagAndThePressedButton()
 	{
