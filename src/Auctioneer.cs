@@ -1329,6 +1329,7 @@ public class Auctioneer : MonoBehaviour
             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("levels", unlockedLevels);
 
             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool("isNewInShop", true);
+            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.Save();
 
             return true;
         }

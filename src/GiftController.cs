@@ -48,7 +48,9 @@ public class GiftController : MonoBehaviour {
         ObscuredPrefs.SetInt("GiftsOpened", ObscuredPrefs.GetInt("GiftsOpened") + 1);
         SetLastGiftDate();
         SetNextGiftDate();
-        return COIN_REWARD;
+        int reward = COIN_REWARD;
+        Start();
+        return reward;
     }
 
 

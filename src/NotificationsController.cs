@@ -108,17 +108,17 @@ public class NotificationsController : MonoBehaviour {
 		string title = string.Empty;
 		int delay = 21600;	// in seconds
 
-		notification1h = new ELANNotification ();
-		notification1h.fullClassName = "com.unity3d.player.UnityPlayerActivity";
-		notification1h.message = notificationText; 	//text that will be displayed
-		notification1h.title = "Auctioneer!";
-		notification1h.repetition = 0;	//no repetitions
-		notification1h.delay = delay; 	//after delay seconds the notification will be triggered
-		notification1h.useSound = false;		//to play a sound or not
-		notification1h.soundName = "bing";	//place the sound in your android/res/raw folder
-		notification1h.useVibration = false;	//to play vibration when triggered
-		notification1h.ID = 6;
-		notification1h.send ();
+		notification6h = new ELANNotification ();
+		notification6h.fullClassName = "com.unity3d.player.UnityPlayerActivity";
+		notification6h.message = notificationText; 	//text that will be displayed
+		notification6h.title = "Auctioneer!";
+		notification6h.repetition = 0;	//no repetitions
+		notification6h.delay = delay; 	//after delay seconds the notification will be triggered
+		notification6h.useSound = false;		//to play a sound or not
+		notification6h.soundName = "bing";	//place the sound in your android/res/raw folder
+		notification6h.useVibration = false;	//to play vibration when triggered
+		notification6h.ID = 6;
+		notification6h.send ();
 	}
 
 	void Send12hNotification () {
@@ -127,17 +127,17 @@ public class NotificationsController : MonoBehaviour {
 		string title = string.Empty;
 		int delay = 43200;	// in seconds
 
-		notification1h = new ELANNotification ();
-		notification1h.fullClassName = "com.unity3d.player.UnityPlayerActivity";
-		notification1h.message = notificationText; 	//text that will be displayed
-		notification1h.title = "Auctioneer!";
-		notification1h.repetition = 0;	//no repetitions
-		notification1h.delay = delay; 	//after delay seconds the notification will be triggered
-		notification1h.useSound = false;		//to play a sound or not
-		notification1h.soundName = "bing";	//place the sound in your android/res/raw folder
-		notification1h.useVibration = false;	//to play vibration when triggered
-		notification1h.ID = 12;
-		notification1h.send ();
+		notification12h = new ELANNotification ();
+		notification12h.fullClassName = "com.unity3d.player.UnityPlayerActivity";
+		notification12h.message = notificationText; 	//text that will be displayed
+		notification12h.title = "Auctioneer!";
+		notification12h.repetition = 0;	//no repetitions
+		notification12h.delay = delay; 	//after delay seconds the notification will be triggered
+		notification12h.useSound = false;		//to play a sound or not
+		notification12h.soundName = "bing";	//place the sound in your android/res/raw folder
+		notification12h.useVibration = false;	//to play vibration when triggered
+		notification12h.ID = 12;
+		notification12h.send ();
 	}
 
 	void Send36hReapeatingNotification () {
@@ -146,17 +146,17 @@ public class NotificationsController : MonoBehaviour {
 		string title = string.Empty;
 		int delay = 86400;	// in seconds
 
-		notification1h = new ELANNotification ();
-		notification1h.fullClassName = "com.unity3d.player.UnityPlayerActivity";
-		notification1h.message = notificationText; 	//text that will be displayed
-		notification1h.title = "Auctioneer!";
-		notification1h.repetition = delay;
-		notification1h.delay = delay; 	//after delay seconds the notification will be triggered
-		notification1h.useSound = false;		//to play a sound or not
-		notification1h.soundName = "bing";	//place the sound in your android/res/raw folder
-		notification1h.useVibration = false;	//to play vibration when triggered
-		notification1h.ID = 0;
-		notification1h.send ();
+		notification36h = new ELANNotification ();
+		notification36h.fullClassName = "com.unity3d.player.UnityPlayerActivity";
+		notification36h.message = notificationText; 	//text that will be displayed
+		notification36h.title = "Auctioneer!";
+		notification36h.repetition = delay;
+		notification36h.delay = delay; 	//after delay seconds the notification will be triggered
+		notification36h.useSound = false;		//to play a sound or not
+		notification36h.soundName = "bing";	//place the sound in your android/res/raw folder
+		notification36h.useVibration = false;	//to play vibration when triggered
+		notification36h.ID = 0;
+		notification36h.send ();
 	}
 
 	public void RemoveNotifications () {

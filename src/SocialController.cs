@@ -93,6 +93,15 @@ public class SocialController : MonoBehaviour {
 			if (highscore >= 50000) {
 				UnlockAchievement (ACHIEVEMENT_50000);
 			}
+			if (highscore >= 100000) {
+				UnlockAchievement (ACHIEVEMENT_100000);
+			}
+			if (highscore >= 500000) {
+				UnlockAchievement (ACHIEVEMENT_500000);
+			}
+			if (highscore >= 1000000) {
+				UnlockAchievement (ACHIEVEMENT_1000000);
+			}
 
 			if (unlockedLevels >= 2) {
 				UnlockAchievement (ACHIEVEMENT_HOUSE2);

@@ -37,8 +37,8 @@ public class TestScript : MonoBehaviour {
 
     void OnDisable ()
     {
-          // Removing a handler that was never added does nothing, so disabling within the
-          // half-second before the delayed subscription is harmless.
+          // The delayed subscription is stopped too, or it would add the handler after this.
+          StopAllCoroutines();
           KTAlertView.sharedInstance.AlertViewReturned -= AlertViewDelegate;
     }
 

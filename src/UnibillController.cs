@@ -73,6 +73,7 @@ public class UnibillController : MonoBehaviour {
 	}
 
 	void onTransactionsRestored (bool success) {
+		CancelInvoke ("LoadingScreenRestoreTimeout");
 		HideLoadingScreen ();
 		Debug.Log("Transactions restored.");
 	}

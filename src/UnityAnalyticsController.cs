@@ -27,8 +27,8 @@ public class UnityAnalyticsController : MonoBehaviour {
 		eventParameters.Add("Score", Auctioneer.instance.currentBid);
 		eventParameters.Add("Unlocked Levels", GetUnlockedLevelsAmount());
 		eventParameters.Add("Selected Level", "Level " + ObscuredPrefs.GetInt ("currentLevelNr").ToString());
-		eventParameters.Add("Galleries Completed", "Level " + ObscuredPrefs.GetInt ("GalleriesCompleted"));
-		eventParameters.Add("Gallery Items Unlocked", "Level " + ObscuredPrefs.GetInt ("GalleryItemsUnlocked"));
+		eventParameters.Add("Galleries Completed", ObscuredPrefs.GetInt ("GalleriesCompleted"));
+		eventParameters.Add("Gallery Items Unlocked", ObscuredPrefs.GetInt ("GalleryItemsUnlocked"));
 
 		Analytics.CustomEvent(eventName, eventParameters);
 

@@ -359,6 +359,8 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, methodName); }
 
+        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, null); }
+
         public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
