@@ -3,7 +3,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1, 2, 3 and 12: boot, an auction, game over, back button and quit.
+// Boot, an auction, game over, back button and quit.
 public class AuctionTests
 {
 	static Auctioneer A { get { return Auctioneer.instance; } }

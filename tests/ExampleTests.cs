@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 17 and 18: touch routing and the native alert.
+// Touch routing and the native alert.
 public class ExampleTests
 {
 	static GameObject Mover { get { return GameObject.FindObjectOfType<TouchMover>().gameObject; } }

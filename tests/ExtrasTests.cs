@@ -5,7 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-// Jobs 4, 10, 13 and 14: game-over extras, ads, share and reminders.
+// Game-over extras, ads, share and reminders.
 public class ExtrasTests
 {
 	static Auctioneer A { get { return Auctioneer.instance; } }

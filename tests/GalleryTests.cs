@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 5, 6 and 7: the shop, the gallery and the gallery retry.
+// The shop, the gallery and the gallery retry.
 public class GalleryTests
 {
 	static Auctioneer A { get { return Auctioneer.instance; } }

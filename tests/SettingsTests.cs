@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 8, 9, 11, 15 and 16: settings, purchases, Google Play Games, developer shortcuts, cloud.
+// Settings, purchases, Google Play Games, developer shortcuts, cloud.
 public class SettingsTests
 {
 	static Auctioneer A { get { return Auctioneer.instance; } }
