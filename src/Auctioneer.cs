@@ -12,7 +12,7 @@ public class Auctioneer : MonoBehaviour
     private static Auctioneer _instance;
 
     public int currentBid;
-    private int _currentBid;
+    private int initialBid;
 
     public int totalBids;
 
@@ -27,7 +27,7 @@ public class Auctioneer : MonoBehaviour
     public GUI_AuctioneerSettings guiSettings;
 
     public float timeForBid;
-    private float _timeForBid;
+    private float initialTimeForBid;
 
     public float maxTimeForBid;
 
@@ -100,8 +100,8 @@ public class Auctioneer : MonoBehaviour
         AudioManager.instance.LoadClips("audio");
         AudioManager.instance.Play("menu music", 0f, true, 1f, 1f);
 
-        _timeForBid = this.timeForBid;
-        _currentBid = currentBid;
+        initialTimeForBid = timeForBid;
+        initialBid = currentBid;
 
         buyers = new List<Buyer>();
 
@@ -513,8 +513,8 @@ public class Auctioneer : MonoBehaviour
         GUIs.instance.SetActiveGUI("Game Over", false, GUIs.Transition.Cut, 0);
         GUIs.instance.SetActiveGUI("Start", true, GUIs.Transition.Cut, 0);
 
-        timeForBid = _timeForBid;
-        currentBid = _currentBid;
+        timeForBid = initialTimeForBid;
+        currentBid = initialBid;
 
         int levelNr = levels.IndexOf(currentLevel);
         if(levelNr < 0)
@@ -1162,7 +1162,7 @@ public class Auctioneer : MonoBehaviour
         guiGame.currentBidValue.text = "SOLD!";
     }
 
-    public Level GetFirstUnlockedLevel()
+    public Level GetFirstLockedLevel()
     {
         for(int index = 0; index < levels.Count; index++)
         {
@@ -1175,9 +1175,9 @@ public class Auctioneer : MonoBehaviour
         return null;
     }
 
-    public Level IsNextLevelAffordable()
+    public Level GetAffordableNextLevel()
     {
-        Level nextLevel = GetFirstUnlockedLevel();
+        Level nextLevel = GetFirstLockedLevel();
         if(nextLevel && coins >= nextLevel.price)
         {
             return nextLevel;
@@ -1354,7 +1354,7 @@ public class Auctioneer : MonoBehaviour
 
     public string TotalCoinsText()
     {
-        Level nextLevel = GetFirstUnlockedLevel();
+        Level nextLevel = GetFirstLockedLevel();
         if(nextLevel)
         {
             return coins + "/" + nextLevel.price;
@@ -1400,7 +1400,7 @@ public class Auctioneer : MonoBehaviour
 
     public bool ShowNextLevelPopup()
     {
-        newUnlockedLevel = IsNextLevelAffordable();
+        newUnlockedLevel = GetAffordableNextLevel();
         if(newUnlockedLevel)
         {
             PopNewUnlockedLevel gui = GUIs.instance.SetActiveGUI("Popup New Unlock", true).GetComponent<PopNewUnlockedLevel>();

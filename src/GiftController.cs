@@ -6,7 +6,7 @@ public class GiftController : MonoBehaviour {
 
     public static GiftController instance;
 
-    private int COIN_REWARD;
+    private int coinReward;
     private DateTime lastGiftDate;
     private DateTime nextGiftDate;
 
@@ -17,7 +17,7 @@ public class GiftController : MonoBehaviour {
 
     public int GetCoinReward()
     {
-        return COIN_REWARD;
+        return coinReward;
     }
 
 	// Use this for initialization
@@ -26,12 +26,12 @@ public class GiftController : MonoBehaviour {
         SetNextGiftDate();
         if(ObscuredPrefs.GetInt("GiftsOpened")==0)
         {
-            COIN_REWARD = 50;
+            coinReward = 50;
         }
         else
         {
             int rand = UnityEngine.Random.Range(3, 6);
-            COIN_REWARD = rand * 5;
+            coinReward = rand * 5;
         }
 	}
 
@@ -48,7 +48,7 @@ public class GiftController : MonoBehaviour {
         ObscuredPrefs.SetInt("GiftsOpened", ObscuredPrefs.GetInt("GiftsOpened") + 1);
         SetLastGiftDate();
         SetNextGiftDate();
-        int reward = COIN_REWARD;
+        int reward = coinReward;
         Start();
         return reward;
     }
