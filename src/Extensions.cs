@@ -315,21 +315,21 @@ public static class Extensions
     }
 
     /// <summary>
-    /// Strings shorter than capcity are returned as they are, and one of equal length is cut.
-    /// capcity must be at least 3, or Substring throws. "hello big world" with capcity 10 becomes
+    /// Strings shorter than capacity are returned as they are, and one of equal length is cut.
+    /// capacity must be at least 3, or Substring throws. "hello big world" with capacity 10 becomes
     /// "hello b", then "hello...".
     /// </summary>
-    public static string FitString(this string str, int capcity)
+    public static string FitString(this string str, int capacity)
     {
         if (str == null)
         {
             return string.Empty;
         }
-        if (str.Length < capcity)
+        if (str.Length < capacity)
         {
             return str;
         }
-        string truncated = str.Substring(0, capcity - 3);
+        string truncated = str.Substring(0, capacity - 3);
         if (truncated.Contains(" "))
         {
             truncated = truncated.Substring(0, truncated.LastIndexOf(' '));

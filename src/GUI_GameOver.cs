@@ -275,7 +275,7 @@ public class GUI_GameOver : MonoBehaviour
 		HandleGalleryItem ();
 
 		SocialController.GetInstance ().UpdateAchievements ();
-		SocialController.GetInstance ().UpdateLeaderbaords ();
+		SocialController.GetInstance ().UpdateLeaderboards ();
 
 		UnityAnalyticsController.GetInstance ().SendGameOverEvent ();
 	}

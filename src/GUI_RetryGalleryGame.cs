@@ -29,18 +29,18 @@ public class GUI_RetryGalleryGame : GUIplansza {
 
     private void SetPtsToUnlock()
     {
-        int requiredToUnblock;
+        int requiredToUnlock;
         if(GUI_Gallery.instance!=null)
         {
-            requiredToUnblock = GUI_Gallery.instance.GetUnlockThreshold();
+            requiredToUnlock = GUI_Gallery.instance.GetUnlockThreshold();
         }else
         {
-            requiredToUnblock = 10000;
+            requiredToUnlock = 10000;
         }
         
         int currentBid = Auctioneer.instance.currentBid;
-        int neededToUnblock = requiredToUnblock-currentBid;
-        ptsToUnlockText.text = requiredToUnblock.ToString();
+        int neededToUnblock = requiredToUnlock-currentBid;
+        ptsToUnlockText.text = requiredToUnlock.ToString();
     }
 
     public void WatchAdButton()

@@ -60,7 +60,7 @@ public class NotificationsController : MonoBehaviour {
 	void SendAllNotifications () {
 		Send1hNotification ();
 		Send6hNotification ();
-		Send36hReapeatingNotification ();
+		Send36hRepeatingNotification ();
 	}
 
 	void SendTestNotification () {
@@ -140,7 +140,7 @@ public class NotificationsController : MonoBehaviour {
 		notification12h.send ();
 	}
 
-	void Send36hReapeatingNotification () {
+	void Send36hRepeatingNotification () {
 
 		string notificationText = GetRandomNotificationText ();
 		string title = string.Empty;

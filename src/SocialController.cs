@@ -64,7 +64,7 @@ public class SocialController : MonoBehaviour {
 		UnityAndroidExtras.instance.makeToast ("Failed to sign in. Please check your network connection and try again", 1);
 	}
 
-	public void UpdateLeaderbaords () {
+	public void UpdateLeaderboards () {
 		if (Social.localUser.authenticated) {
 			ReportScore (ObscuredPrefs.GetInt("highscore"), LEADERBOARD_ID_BEST);
 		} else {

@@ -146,7 +146,7 @@ public class SettingsTests
 		ObscuredPrefs.SetInt("highscore", 7500);
 		ObscuredPrefs.SetString("levels", "OOXX");
 		SocialController.GetInstance().UpdateAchievements();
-		SocialController.GetInstance().UpdateLeaderbaords();
+		SocialController.GetInstance().UpdateLeaderboards();
 
 		Harness.Run("wait 3", "tap Settings", "tap Leaderboards");
 		Assert.Equal("LOG OUT", Harness.Find<GUI_SocialGPG>().logInText.text);
