@@ -339,7 +339,7 @@ public class ACHmultiTouch : MonoBehaviour {
 	/// </summary>
 	void OnMouseDown(GameObject receiver)
 	{
-		touches[0].Modify(receiver,(Vector2)Input.mousePosition,0);
+		touches[0].Modify(receiver,Input.mousePosition,0);
 		Send(receiver,"OnTouchDown",touches[0]);
 	}
 	

@@ -134,7 +134,7 @@ public class Auctioneer : MonoBehaviour
             }
             for(int i = 0; i < 8; i++)
             {
-                GameObject chair = Instantiate(chairPrefab) as GameObject;
+                GameObject chair = Instantiate(chairPrefab);
                 chairs.Add(chair);
                 chair.transform.SetParent(chairPrefab.transform.parent, false);
                 chair.transform.position = chairPrefab.transform.position;
@@ -943,7 +943,7 @@ public class Auctioneer : MonoBehaviour
 
         if(bidButton == correctBid)
         {
-            AudioManager.instance.Play("good_answer", pitch : 1f + ((float)round / 24f));
+            AudioManager.instance.Play("good_answer", pitch : 1f + round / 24f);
 
             currentLevel.trader.ThankingAndChanting();
 

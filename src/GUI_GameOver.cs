@@ -252,7 +252,7 @@ public class GUI_GameOver : MonoBehaviour
 				yield return new WaitForSeconds (0.4f);
 			}
 
-			AddCoins ((int)Auctioneer.instance.coinsInCurrentGame);
+			AddCoins (Auctioneer.instance.coinsInCurrentGame);
 		}
 
 		ShowBubble();
@@ -353,8 +353,8 @@ public class GUI_GameOver : MonoBehaviour
 	public void AddCoins(int i)
 	{
 		if (i > 0) {
-			Auctioneer.instance.coins = (ObscuredInt)((int)Auctioneer.instance.coins + i);
-			ObscuredPrefs.SetInt ("coins", (int)Auctioneer.instance.coins);
+			Auctioneer.instance.coins += i;
+			ObscuredPrefs.SetInt ("coins", Auctioneer.instance.coins);
 			ObscuredPrefs.Save ();
 
 			cashText.text = Auctioneer.instance.TotalCoinsText ();

@@ -33,8 +33,8 @@ public class GUI_Main : GUIplansza {
 
 	public void PlusCoins()
 	{
-		Auctioneer.instance.coins = (ObscuredInt)((int)Auctioneer.instance.coins + 99);
-		ObscuredPrefs.SetInt ("coins", (int)Auctioneer.instance.coins);
+		Auctioneer.instance.coins += 99;
+		ObscuredPrefs.SetInt ("coins", Auctioneer.instance.coins);
 	}
 
 

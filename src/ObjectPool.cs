@@ -18,7 +18,7 @@ public class ObjectPool{
 		activeObjects=new List<GameObject>();
 		for (int i = 0; i < ile; i++) 
 		{
-			GameObject ret=GameObject.Instantiate(wzor) as GameObject;
+			GameObject ret=GameObject.Instantiate(wzor);
 			freeObjects.Add(ret);
 			// With false the local transform is kept, then position and scale are reset to the
 			// template's.
@@ -35,7 +35,7 @@ public class ObjectPool{
 
 		if(freeObjects.Count==0)
 		{
-			ret=GameObject.Instantiate(wzor) as GameObject;
+			ret=GameObject.Instantiate(wzor);
 			activeObjects.Add(ret);
 			// Assigning parent keeps the world transform, unlike SetParent(..., false) in the
 			// constructor.
