@@ -1152,7 +1152,7 @@ public class Auctioneer : MonoBehaviour
         AudioManager.instance.FadeOut("crowd ambient", 2f);
         AudioManager.instance.FadeIn("menu music", 4f, true, 1f, 0f);
 
-        GUI_GameOver gui = GUIs.instance.SetActiveGUI("Game Over", true).GetComponent<GUI_GameOver>();
+        GUIs.instance.SetActiveGUI("Game Over", true);
 
         AdsController.GetInstance().HideBannerAd();
     }

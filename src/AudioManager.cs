@@ -107,8 +107,7 @@ public class AudioManager : MonoBehaviour
 
         if (clip != null)
         {
-            AudioSourceACH sourceACH = Play(clip, delay, loop, volume, pitch);
-            return sourceACH;
+            return Play(clip, delay, loop, volume, pitch);
         }
 
         return null;

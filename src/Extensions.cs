@@ -423,9 +423,7 @@ public static class Extensions
     public static string Seconds2String(float secs)
     {
         TimeSpan time = TimeSpan.FromSeconds(secs);
-        string str = string.Format("{0:D2}H {1:D2}M {2:D2}S", time.Hours, time.Minutes, time.Seconds);
-
-        return str;
+        return string.Format("{0:D2}H {1:D2}M {2:D2}S", time.Hours, time.Minutes, time.Seconds);
     }
 
     /// <summary>

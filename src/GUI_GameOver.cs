@@ -117,7 +117,7 @@ public class GUI_GameOver : MonoBehaviour
 		if (Auctioneer.instance.isGalleryGame) {
 			normalInfo.SetActive (false);
 
-			bool unlockedItem = Auctioneer.instance.currentBid >= GUI_Gallery.instance.GetUnlockThreshold () ? true : false;
+			bool unlockedItem = Auctioneer.instance.currentBid >= GUI_Gallery.instance.GetUnlockThreshold ();
 			if (unlockedItem) {
 				galleryInfoLocked.SetActive (false);
 				galleryInfoUnlocked.SetActive (true);
@@ -283,7 +283,6 @@ public class GUI_GameOver : MonoBehaviour
 	void HandleGalleryItem()
 	{
 		if (Auctioneer.instance.isGalleryGame) {
-			Item galleryItem = GUI_Gallery.instance.GetSelectedItem ();
 			if (Auctioneer.instance.currentBid >= GUI_Gallery.instance.GetUnlockThreshold()) {
 				UnlockGalleryItem ();
 			}

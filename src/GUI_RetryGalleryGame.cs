@@ -38,8 +38,6 @@ public class GUI_RetryGalleryGame : GUIplansza {
             requiredToUnlock = 10000;
         }
         
-        int currentBid = Auctioneer.instance.currentBid;
-        int neededToUnblock = requiredToUnlock-currentBid;
         ptsToUnlockText.text = requiredToUnlock.ToString();
     }
 

@@ -66,7 +66,6 @@ public class NotificationsController : MonoBehaviour {
 	void SendTestNotification () {
 
 		string notificationText = GetRandomNotificationText ();
-		string title = testNotificationText;
 		int delay = 180;	// in seconds
 
 		testNotification = new ELANNotification ();
@@ -85,7 +84,6 @@ public class NotificationsController : MonoBehaviour {
 	void Send1hNotification () {
 
 		string notificationText = GetRandomNotificationText ();
-		string title = string.Empty;
 		int delay = 3600;	// in seconds
 
 		notification1h = new ELANNotification ();
@@ -105,7 +103,6 @@ public class NotificationsController : MonoBehaviour {
 	void Send6hNotification () {
 
 		string notificationText = GetRandomNotificationText ();
-		string title = string.Empty;
 		int delay = 21600;	// in seconds
 
 		notification6h = new ELANNotification ();
@@ -124,7 +121,6 @@ public class NotificationsController : MonoBehaviour {
 	void Send12hNotification () {
 
 		string notificationText = GetRandomNotificationText ();
-		string title = string.Empty;
 		int delay = 43200;	// in seconds
 
 		notification12h = new ELANNotification ();
@@ -143,7 +139,6 @@ public class NotificationsController : MonoBehaviour {
 	void Send36hRepeatingNotification () {
 
 		string notificationText = GetRandomNotificationText ();
-		string title = string.Empty;
 		int delay = 86400;	// in seconds
 
 		notification36h = new ELANNotification ();

@@ -586,8 +586,7 @@ public class Trader : MonoBehaviour
     [ContextMenu("Sort Sprites by Name")]
     private void DoSortFrames()
     {
-        SpritesComparer spritesComparer = new SpritesComparer();
-        sprites.Sort(spritesComparer);
+        sprites.Sort(new SpritesComparer());
     }
 
     public class SpritesComparer : IComparer<Sprite>
