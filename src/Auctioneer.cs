@@ -90,7 +90,7 @@ public class Auctioneer : MonoBehaviour
     public Sprite goldCurtainSprite;
 
     [SerializeField]
-    private float randomBidFactor = 5f;
+    private float randomBidFactor = RANDOM_BID_VALUE_FACTOR_DEF;
 
     private void Awake()
     {

@@ -22,7 +22,7 @@ public class GUI_Gallery : GUIplansza {
 	public Text rewardText;
 	public GameObject giftButton;
 	public GameObject giftCloseButton;
-	private const int ITEMS_TO_COMPLETE_GALLERY = 12;
+	public const int ITEMS_TO_COMPLETE_GALLERY = 12;
 	public Sprite[] lockedSprites;
 	public ParticleSystem unlockParticles;
 	public Image[] frames;
@@ -157,7 +157,7 @@ public class GUI_Gallery : GUIplansza {
 	}
 
 	void SetUnlockedText () {
-		itemsUnlockedText.text = "ITEMS UNLOCKED: " + unlockedItems + "/12";
+		itemsUnlockedText.text = "ITEMS UNLOCKED: " + unlockedItems + "/" + ITEMS_TO_COMPLETE_GALLERY;
 	}
 
 	void CheckForGalleryUnlock () {

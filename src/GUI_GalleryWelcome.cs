@@ -20,7 +20,7 @@ public class GUI_GalleryWelcome : GUIplansza {
 
     private void SetInfo()
     {
-        if(GUI_Gallery.instance.GetUnlockedItemsCount()>=12)
+        if(GUI_Gallery.instance.GetUnlockedItemsCount()>=GUI_Gallery.ITEMS_TO_COMPLETE_GALLERY)
         {
             lockedInfo.SetActive(false);
             unlockedInfo.SetActive(true);

@@ -300,7 +300,7 @@ public class GUI_GameOver : MonoBehaviour
 		ObscuredPrefs.SetInt ("ItemUnlockedLastGame", GUI_Gallery.instance.GetSelectedItem().id+1);
 		ObscuredPrefs.SetInt ("GalleryItemsUnlocked", ObscuredPrefs.GetInt ("GalleryItemsUnlocked") + 1);
 
-		if (GUI_Gallery.instance.GetUnlockedItemsCount () + 1 == 12){
+		if (GUI_Gallery.instance.GetUnlockedItemsCount () + 1 == GUI_Gallery.ITEMS_TO_COMPLETE_GALLERY){
 			ObscuredPrefs.SetInt ("GalleriesCompleted", ObscuredPrefs.GetInt ("GalleriesCompleted") + 1);
 		}
 	}
