@@ -85,18 +85,18 @@ public class Trader : MonoBehaviour
     {
         // Frames run forward and back; the random start keeps repeated rounds from all beginning
         // on the same pose.
-        int[] array = {0, 1, 2, 3, 2, 1};
-        int counter = UnityEngine.Random.Range(0, array.Length);
+        int[] frames = {0, 1, 2, 3, 2, 1};
+        int counter = UnityEngine.Random.Range(0, frames.Length);
 
         // Always true, because the counter wraps to 0, so the loop ends only when its Task is
         // stopped. Each frame lasts 0.6 s.
-        while (counter < array.Length)
+        while (counter < frames.Length)
         {
             yield return new WaitForSeconds(0.3f);
-            SetSpriteAndMouth(array[counter]);
+            SetSpriteAndMouth(frames[counter]);
             yield return new WaitForSeconds(0.3f);
 
-            if (counter == array.Length-1)
+            if (counter == frames.Length-1)
             {
                 counter = 0;
             }
