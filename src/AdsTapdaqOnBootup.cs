@@ -28,7 +28,7 @@ public class AdsTapdaqOnBootup : MonoBehaviour {
 
     void DidCloseInterstitial()
     {
-        Invoke("SetHasShowedInterstitial", 3f);
+        Invoke("ResetHasShowedInterstitial", 3f);
     }
 
     void DisplayInterstitialWhenAvailable(string orientation)
@@ -52,7 +52,7 @@ public class AdsTapdaqOnBootup : MonoBehaviour {
         }
     }
 
-    void SetHasShowedInterstitial()
+    void ResetHasShowedInterstitial()
     {
         hasShowedInterstitial = false;
     }
